@@ -47,14 +47,14 @@ class BurnInCommand : BurnInScript
         processDefault_BurnInLevel();
     }
 
-    protected override void WriteFeatureEnabled(bool featureEnabled, NetworkNode node)
+    protected override void SetBurnInEnabled(bool featureEnabled, NetworkNode node)
     {
         byte[] request = new byte[ConstantTable.ct(1)];
         request[ConstantTable.ct(0)] = (byte)(featureEnabled ? ConstantTable.ct(3) : ConstantTable.ct(4));
         WriteCommandEntry((ushort)ConstantTable.ct(11), (byte)ConstantTable.ct(12), request, node, ConstantTable.ct(1) != 0);
     }
 
-    protected override void WriteBurnInLevel(int burnInLevel, NetworkNode node)
+    protected override void SetBurnInLevel(int burnInLevel, NetworkNode node)
     {
         byte[] request = new byte[ConstantTable.ct(3)];
         request[ConstantTable.ct(1)] = (byte)ConstantTable.ct(5);
@@ -69,7 +69,7 @@ class BurnInCommand : BurnInScript
     /// and a low byte, placed into request[1].
     /// request[3] always stays 0.
     /// </summary>        
-    protected override void WriteBurnInTime(int burnInTime, NetworkNode node)
+    protected override void SetBurnInTime(int burnInTime, NetworkNode node)
     {
         byte[] request = new byte[ConstantTable.ct(4)];
         // Convert.ToByte throws OverflowException when the quotient or remainder falls outside
@@ -112,7 +112,7 @@ class BurnInCommand : BurnInScript
 
     private void processResponse_BurnInTime(CommunicationMessage message)
     {
-        // Rebuilds the time from the two bytes written by WriteBurnInTime: the first byte is the
+        // Rebuilds the time from the two bytes written by SetBurnInTime: the first byte is the
         // quotient by ct(13) and the second is the remainder, so both methods must use the same
         // ct(13).
         int response = ConstantTable.ct(13) * message.Data[ConstantTable.ct(0)] + message.Data[ConstantTable.ct(1)];

@@ -79,8 +79,8 @@ internal abstract class BurnInScript : FeatureScript
     {
         FeatureData[FeatureSet.BurnIn.BurnInTime].Clear();
 
-        // Runs ProcessTime, which subclasses implement for this clear request.
-        QueueAction(() => { ProcessTime(node); },
+        // Runs ClearTimeOnNode, which subclasses implement for this clear request.
+        QueueAction(() => { ClearTimeOnNode(node); },
             FeatureSet.BurnIn.BurnInTime,
             CommLayerInterface.ReadWriteStatus.ReadFromDevice, node);
     }
@@ -89,8 +89,8 @@ internal abstract class BurnInScript : FeatureScript
     {
         FeatureData[FeatureSet.BurnIn.DefaultBurnInTime].Clear();
 
-        // Runs ProcessTime_Default, which subclasses implement for this clear request.
-        QueueAction(() => { ProcessTime_Default(node); },
+        // Runs ClearDefaultTimeOnNode, which subclasses implement for this clear request.
+        QueueAction(() => { ClearDefaultTimeOnNode(node); },
             FeatureSet.BurnIn.DefaultBurnInTime,
             CommLayerInterface.ReadWriteStatus.ReadFromDevice, node);
     }
@@ -193,9 +193,9 @@ internal abstract class BurnInScript : FeatureScript
     /// </summary>
     protected abstract void ClearEnabledOnNode(NetworkNode node);
 
-    protected abstract void ProcessTime(NetworkNode node);
+    protected abstract void ClearTimeOnNode(NetworkNode node);
 
-    protected abstract void ProcessTime_Default(NetworkNode node);
+    protected abstract void ClearDefaultTimeOnNode(NetworkNode node);
 
     protected abstract void ClearLevelOnNode(NetworkNode node);
 

@@ -27,7 +27,7 @@ namespace FeatureBurnIn
             switch (scriptId)
             {
                 case "Burn-In":
-                    return new BurnInScript(commManager);
+                    return new BurnInCommand(commManager);
                 default:
                     return null;
             }
