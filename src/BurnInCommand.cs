@@ -14,35 +14,35 @@ class BurnInCommand : BurnInScript
     #region Private Methods
     public override List<ushort> UsedMemoryBanks()
     {
-        // This must list every bank the Clear methods read, since they all use ct(9).
+        // This must list every bank the Read methods read, since they all use ct(9).
         return new List<ushort>() { (ushort)ConstantTable.ct(9) };
     }
 
-    protected override void ClearEnabledOnNode(NetworkNode node)
+    protected override void ReadEnabledOnNode(NetworkNode node)
     {
         // The three reads differ only in offset and length; the time read needs two bytes, which
         // processResponse_BurnInTime indexes.
         ReadMemoryBank((ushort)ConstantTable.ct(9), (byte)ConstantTable.ct(5), (byte)ConstantTable.ct(1), processResponse_ModeStatus, node);
     }
 
-    protected override void ClearLevelOnNode(NetworkNode node)
+    protected override void ReadLevelOnNode(NetworkNode node)
     {
         ReadMemoryBank((ushort)ConstantTable.ct(9), (byte)ConstantTable.ct(2), (byte)ConstantTable.ct(1), processResponse_BurnInLevel, node);
     }
 
-    protected override void ClearTimeOnNode(NetworkNode node)
+    protected override void ReadTimeOnNode(NetworkNode node)
     {
         ReadMemoryBank((ushort)ConstantTable.ct(9), (byte)ConstantTable.ct(10), (byte)ConstantTable.ct(3), processResponse_BurnInTime, node);
     }
 
-    protected override void ClearDefaultTimeOnNode(NetworkNode node)
+    protected override void ReadDefaultTimeOnNode(NetworkNode node)
     {
         // The default entries are not read from the device; a row is added locally without any
         // request to the node.
         processDefault_BurnInTime();
     }
 
-    protected override void ClearDefaultLevelOnNode(NetworkNode node)
+    protected override void ReadDefaultLevelOnNode(NetworkNode node)
     {
         processDefault_BurnInLevel();
     }

@@ -148,7 +148,7 @@ class BurnInDataHandler : FeatureDataHandlerBase, IFileDataHandler
     {
         // Only the enabled state is requested here. The rest of the configuration is requested
         // later from HandleFeatureDataReceived, once a true enabled value arrives.
-        ExecuteReadWriteFunction(() => ((BurnInScript)Script).ClearBurnInEnabled(ReadNode), FeatureSet.BurnIn.BurnInEnabled);
+        ExecuteReadWriteFunction(() => ((BurnInScript)Script).ReadBurnInEnabled(ReadNode), FeatureSet.BurnIn.BurnInEnabled);
     }
 
     public override void WriteEnabled()
@@ -206,10 +206,10 @@ class BurnInDataHandler : FeatureDataHandlerBase, IFileDataHandler
     private void ReadConfigurationAfterEnabled()
     {
         BurnInScript script = (BurnInScript)Script;
-        ExecuteReadWriteFunction(() => script.ClearBurnInLevel(ReadNode), FeatureSet.BurnIn.BurnInLevel);
-        ExecuteReadWriteFunction(() => script.ClearBurnInTime(ReadNode), FeatureSet.BurnIn.BurnInTime);
-        ExecuteReadWriteFunction(() => script.ClearDefaultBurnInLevel(ReadNode), FeatureSet.BurnIn.DefaultBurnInLevel);
-        ExecuteReadWriteFunction(() => script.ClearDefaultBurnInTime(ReadNode), FeatureSet.BurnIn.DefaultBurnInTime);
+        ExecuteReadWriteFunction(() => script.ReadBurnInLevel(ReadNode), FeatureSet.BurnIn.BurnInLevel);
+        ExecuteReadWriteFunction(() => script.ReadBurnInTime(ReadNode), FeatureSet.BurnIn.BurnInTime);
+        ExecuteReadWriteFunction(() => script.ReadDefaultBurnInLevel(ReadNode), FeatureSet.BurnIn.DefaultBurnInLevel);
+        ExecuteReadWriteFunction(() => script.ReadDefaultBurnInTime(ReadNode), FeatureSet.BurnIn.DefaultBurnInTime);
     }
 
     /// <summary>

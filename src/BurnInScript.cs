@@ -57,49 +57,49 @@ internal abstract class BurnInScript : FeatureScript
     /// Clears the displayed value first so a stale row is never shown, then queues the device
     /// action as a read.
     /// </summary>
-    internal void ClearBurnInEnabled(NetworkNode node)
+    internal void ReadBurnInEnabled(NetworkNode node)
     {
         FeatureData[FeatureSet.BurnIn.BurnInEnabled].Clear();
 
-        QueueAction(() => { ClearEnabledOnNode(node); }, 
+        QueueAction(() => { ReadEnabledOnNode(node); }, 
             FeatureSet.BurnIn.BurnInEnabled, 
             CommLayerInterface.ReadWriteStatus.ReadFromDevice, node);
     }
 
-    internal void ClearBurnInLevel(NetworkNode node)
+    internal void ReadBurnInLevel(NetworkNode node)
     {
         FeatureData[FeatureSet.BurnIn.BurnInLevel].Clear();
 
-        QueueAction(() => { ClearLevelOnNode(node); },
+        QueueAction(() => { ReadLevelOnNode(node); },
             FeatureSet.BurnIn.BurnInLevel,
             CommLayerInterface.ReadWriteStatus.ReadFromDevice, node);
     }
 
-    internal void ClearBurnInTime(NetworkNode node)
+    internal void ReadBurnInTime(NetworkNode node)
     {
         FeatureData[FeatureSet.BurnIn.BurnInTime].Clear();
 
-        // Runs ClearTimeOnNode, which subclasses implement for this clear request.
-        QueueAction(() => { ClearTimeOnNode(node); },
+        // Runs ReadTimeOnNode, which subclasses implement for this read request.
+        QueueAction(() => { ReadTimeOnNode(node); },
             FeatureSet.BurnIn.BurnInTime,
             CommLayerInterface.ReadWriteStatus.ReadFromDevice, node);
     }
 
-    internal void ClearDefaultBurnInTime(NetworkNode node)
+    internal void ReadDefaultBurnInTime(NetworkNode node)
     {
         FeatureData[FeatureSet.BurnIn.DefaultBurnInTime].Clear();
 
-        // Runs ClearDefaultTimeOnNode, which subclasses implement for this clear request.
-        QueueAction(() => { ClearDefaultTimeOnNode(node); },
+        // Runs ReadDefaultTimeOnNode, which subclasses implement for this read request.
+        QueueAction(() => { ReadDefaultTimeOnNode(node); },
             FeatureSet.BurnIn.DefaultBurnInTime,
             CommLayerInterface.ReadWriteStatus.ReadFromDevice, node);
     }
 
-    internal void ClearDefaultBurnInLevel(NetworkNode node)
+    internal void ReadDefaultBurnInLevel(NetworkNode node)
     {
         FeatureData[FeatureSet.BurnIn.DefaultBurnInLevel].Clear();
 
-        QueueAction(() => { ClearDefaultLevelOnNode(node); },
+        QueueAction(() => { ReadDefaultLevelOnNode(node); },
             FeatureSet.BurnIn.DefaultBurnInLevel,
             CommLayerInterface.ReadWriteStatus.ReadFromDevice, node);
     }
@@ -191,15 +191,15 @@ internal abstract class BurnInScript : FeatureScript
     /// Subclasses perform the device exchange and report results through the Add...Row helpers
     /// below.
     /// </summary>
-    protected abstract void ClearEnabledOnNode(NetworkNode node);
+    protected abstract void ReadEnabledOnNode(NetworkNode node);
 
-    protected abstract void ClearTimeOnNode(NetworkNode node);
+    protected abstract void ReadTimeOnNode(NetworkNode node);
 
-    protected abstract void ClearDefaultTimeOnNode(NetworkNode node);
+    protected abstract void ReadDefaultTimeOnNode(NetworkNode node);
 
-    protected abstract void ClearLevelOnNode(NetworkNode node);
+    protected abstract void ReadLevelOnNode(NetworkNode node);
 
-    protected abstract void ClearDefaultLevelOnNode(NetworkNode node);
+    protected abstract void ReadDefaultLevelOnNode(NetworkNode node);
 
     protected abstract void SetBurnInLevel(int burnInLevel, NetworkNode node);
 
